@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Interfejs : MonoBehaviour
+{
+    public static int SelectedRoom = 0;
+}

@@ -1,0 +1,9 @@
+public enum RoomPosition
+{
+    WallAndFloor,
+    Floor,
+    Ceiling,
+    WallNoMid,
+    WallTile,
+    FloorCarpet
+}
