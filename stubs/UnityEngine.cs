@@ -14,11 +14,6 @@ namespace UnityEngine
     {
         public GameObject gameObject;
 
-        public Transform transform
-        {
-            get { return gameObject.transform; }
-        }
-
         public string name
         {
             get { return gameObject.name; }
