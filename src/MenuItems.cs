@@ -163,7 +163,7 @@ public class MenuItems
                 break;
         }
 
-        if (MenuItems.mitd.Count > 0)
+        if (MenuItems.mitd.Count > 0 && !MenuItems.bAllItemsUnlocked)
         {
             MenuItems.mitd["M01_02"].Locked = DailyRewards.nagrada < 2;
             MenuItems.mitd["M01_03"].Locked = DailyRewards.nagrada < 3;

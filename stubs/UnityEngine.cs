@@ -329,8 +329,13 @@ namespace UnityEngine
         // The host reads it and builds that level's scene.
         public static string loadedLevelName = string.Empty;
 
+        // The scene's objects are destroyed; the host builds the new level's scene.
         public static void LoadLevel(string name)
         {
+            foreach (GameObject go in GameObject.scene.ToArray())
+            {
+                go.SendMessage("OnDestroy");
+            }
             GameObject.scene.Clear();
             loadedLevelName = name;
         }

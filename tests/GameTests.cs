@@ -64,6 +64,11 @@ public class GameTests
         Assert.True(GlavniMeni.bSplash);
         Assert.Equal("main_menu panel=none SFX=imgON Music=imgON_music Alerts=imgOFF_alert FB=\"FB LOG IN\" bEnabled=True", Host.Status());
         Assert.Null(GameObject.Find("btnShop"));
+
+        Application.LoadLevel("splashScreen");
+        Host.Start();
+        Host.Command("btnLike");
+        Assert.Equal(2, output.ToString().Split("OpenURL:").Length);
     }
 
     [Fact]
@@ -304,7 +309,7 @@ public class GameTests
         MenuItems.bAllItemsUnlocked = true;
         MenuItems.RefreshLocked();
         Assert.False(Item("M02_04").Locked);
-        Assert.True(Item("M01_04").Locked);
+        Assert.False(Item("M01_04").Locked);
         Assert.Equal("M01_03", MenuItems.ReturnDollImage());
         MenuItems.bAllItemsUnlocked = false;
     }

@@ -133,6 +133,11 @@ public class GlavniMeni : MonoBehaviour
         #endregion COMPONENTS
     }
 
+    private void OnDestroy()
+    {
+        BtnClick.OnBtnClick -= EvtOnBtnClick;
+    }
+
     private void PodesiDugmice()
     {
         if (audio.MusicEnabled)
