@@ -24,8 +24,8 @@ public class Crypto
         byte[] ivAndCipher = Convert.FromBase64String(cipherText);
         using (Aes aes = CreateAes(sharedSecret))
         {
-            byte[] iv = ivAndCipher[..16];
-            return Encoding.UTF8.GetString(aes.DecryptCbc(ivAndCipher[16..], iv));
+            byte[] iv = ivAndCipher[..aes.IV.Length];
+            return Encoding.UTF8.GetString(aes.DecryptCbc(ivAndCipher[aes.IV.Length..], iv));
         }
     }
 
